@@ -51,7 +51,7 @@ namespace WelnoLin.Services {
 					// The settings are serialized twice, so the body is a JSON string literal
 					// holding indented JSON, even though it is labelled as form-encoded.
 					StringContent content = new StringContent(JsonConvert.SerializeObject(settingsAsJson), Encoding.UTF8, "application/x-www-form-urlencoded");
-					ICONAPI.PostAndHandleErrors<object>(setProjectScheduleExportSettingsUri, content);
+					ICONAPI.PostAndHandleErrors<object>(setProjectScheduleExportSettingsUri, content).Wait();
 					success = true;
 				}
 				catch (Exception conError) {

@@ -1110,7 +1110,7 @@ namespace WelnoLin.ViewModel
 
             if (signedIn)
             {
-                if (RememberChecked)
+                if (RememberIsChecked)
                 {
                     Settings.Default.UserEmail = Email;
                     Settings.Default.UserPassword = Encryption.EncryptStringAES(Password, "ENCRYPTION_KEY_PLACEHOLDER");
@@ -1309,7 +1309,7 @@ namespace WelnoLin.ViewModel
                 getSearchResults = getSearchResults.AddQuery("DepartmentID", SelectedDepartment.id);
             }
 
-            if (SelectedRoomDatasheet.name != Resources.DefaultDropdownText)
+            if (SelectedRoomDatasheet != null && SelectedRoomDatasheet.name != Resources.DefaultDropdownText)
             {
                 getSearchResults = getSearchResults.AddQuery("RoomdDatasheetId", SelectedRoomDatasheet.itemid);
             }
