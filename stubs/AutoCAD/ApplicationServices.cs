@@ -24,7 +24,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
         public Document MdiActiveDocument { get; private set; }
 
         /// <summary>Opens the drawing file and makes it the active document.</summary>
-        public Document Open(string fileName) => MdiActiveDocument = new Document(fileName);
+        internal Document Open(string fileName) => MdiActiveDocument = new Document(fileName);
     }
 
     public static class Application

@@ -42,8 +42,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public struct TypedValue
     {
         public TypedValue(int typeCode, object value) { TypeCode = (short)typeCode; Value = value; }
-        public short TypeCode { get; }
-        public object Value { get; }
+        internal short TypeCode { get; }
+        internal object Value { get; }
     }
 
     public class DBObject : IDisposable
@@ -67,7 +67,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public abstract class Entity : DBObject
     {
-        public string Layer { get; set; } = "0";
+        public string Layer { get; internal set; } = "0";
         internal abstract string DxfName { get; }
         /// <summary>The points that a polygon selection tests.</summary>
         internal abstract IEnumerable<Point3d> SelectionPoints { get; }
@@ -76,7 +76,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
     public class BlockReference : Entity
     {
         internal BlockReference() { AttributeCollection = new AttributeCollection(this, new ObjectId[0]); }
-        public Point3d Position { get; set; }
+        public Point3d Position { get; internal set; }
         public ObjectId BlockTableRecord { get; internal set; }
         public AttributeCollection AttributeCollection { get; private set; }
         internal override string DxfName => "INSERT";
@@ -153,7 +153,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public const string ModelSpace = "*Model_Space";
         internal const string PaperSpace = "*Paper_Space";
 
-        public string Name { get; set; }
+        public string Name { get; internal set; }
 
         internal bool IsLayout => Name == ModelSpace || Name == PaperSpace;
 

@@ -8,16 +8,16 @@ namespace Autodesk.AutoCAD.Geometry
     public struct Point2d
     {
         public Point2d(double x, double y) { X = x; Y = y; }
-        public double X { get; }
-        public double Y { get; }
+        internal double X { get; }
+        internal double Y { get; }
     }
 
     public struct Vector3d
     {
-        public Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }
-        public double X { get; }
-        public double Y { get; }
-        public double Z { get; }
+        internal Vector3d(double x, double y, double z) { X = x; Y = y; Z = z; }
+        internal double X { get; }
+        internal double Y { get; }
+        internal double Z { get; }
         internal double Length => Math.Sqrt(X * X + Y * Y + Z * Z);
         internal static Vector3d ZAxis => new Vector3d(0, 0, 1);
         internal Vector3d GetNormal() => new Vector3d(X / Length, Y / Length, Z / Length);
@@ -52,7 +52,7 @@ namespace Autodesk.AutoCAD.Geometry
 
         private double[,] Values => m ?? Identity.m;
 
-        public static Matrix3d Identity => new Matrix3d(new double[,] { { 1, 0, 0, 0 }, { 0, 1, 0, 0 }, { 0, 0, 1, 0 }, { 0, 0, 0, 1 } });
+        internal static Matrix3d Identity => new Matrix3d(new double[,] { { 1, 0, 0, 0 }, { 0, 1, 0, 0 }, { 0, 0, 1, 0 }, { 0, 0, 0, 1 } });
 
         public static Matrix3d Displacement(Vector3d v) =>
             new Matrix3d(new double[,] { { 1, 0, 0, v.X }, { 0, 1, 0, v.Y }, { 0, 0, 1, v.Z }, { 0, 0, 0, 1 } });
