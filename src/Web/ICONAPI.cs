@@ -38,39 +38,32 @@ namespace WelnoLin.Web {
 			return GetAndHandleErrors<FullSearch>(Queries.FullSearchOptions, CancellationToken.None);
 		}
 
-		public static async Task<T> GetAndHandleErrors<T>(Uri uri, CancellationToken token) {
-			try {
-				using (HttpResponseMessage response = await Client.GetAsync(uri, token).ConfigureAwait(false)) {
-					return await ReadAndHandleErrors<T>(response).ConfigureAwait(false);
-				}
-			}
-			catch (OperationCanceledException) when (token.IsCancellationRequested) {
-				return default(T);
-			}
+		public static Task<T> GetAndHandleErrors<T>(Uri uri, CancellationToken token) {
+			return SendAndHandleErrors<T>(Client.GetAsync(uri, token), token);
 		}
 
-		public static async Task<T> PostAndHandleErrors<T>(Uri uri, HttpContent content, CancellationToken token = default(CancellationToken)) {
-			try {
-				using (HttpResponseMessage response = await Client.PostAsync(uri, content, token).ConfigureAwait(false)) {
-					return await ReadAndHandleErrors<T>(response).ConfigureAwait(false);
-				}
-			}
-			catch (OperationCanceledException) when (token.IsCancellationRequested) {
-				return default(T);
-			}
+		public static Task<T> PostAndHandleErrors<T>(Uri uri, HttpContent content, CancellationToken token = default(CancellationToken)) {
+			return SendAndHandleErrors<T>(Client.PostAsync(uri, content, token), token);
 		}
 
 		/// <summary>
-		/// A status other than success throws HttpException with the status code as its message; an empty body gives
-		/// default(T).
+		/// A status other than success throws HttpException with the status code as its message. A success gives the
+		/// JSON body as T, and an empty body default(T); so does a request cancelled through the token.
 		/// </summary>
-		private static async Task<T> ReadAndHandleErrors<T>(HttpResponseMessage response) {
-			int status = (int)response.StatusCode;
-			if (!response.IsSuccessStatusCode) {
-				throw new HttpException(status, status.ToString());
+		private static async Task<T> SendAndHandleErrors<T>(Task<HttpResponseMessage> request, CancellationToken token) {
+			try {
+				using (HttpResponseMessage response = await request.ConfigureAwait(false)) {
+					int status = (int)response.StatusCode;
+					if (!response.IsSuccessStatusCode) {
+						throw new HttpException(status, status.ToString());
+					}
+					string body = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
+					return string.IsNullOrWhiteSpace(body) ? default(T) : JsonConvert.DeserializeObject<T>(body);
+				}
 			}
-			string body = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
-			return string.IsNullOrWhiteSpace(body) ? default(T) : JsonConvert.DeserializeObject<T>(body);
+			catch (OperationCanceledException) when (token.IsCancellationRequested) {
+				return default(T);
+			}
 		}
 	}
 }
