@@ -2,6 +2,7 @@ using WelnoLin.Web;
 using Newtonsoft.Json;
 using System;
 using System.ComponentModel;
+using System.Globalization;
 
 namespace WelnoLin.Model
 {
@@ -74,9 +75,9 @@ namespace WelnoLin.Model
         {
             get
             {
-                if(filesize != null && filesize.GetType() != typeof(string))
+                if(double.TryParse(filesize, NumberStyles.Float, CultureInfo.InvariantCulture, out double size))
                 {
-                    return Convert.ToDouble(filesize);
+                    return size;
                 }
                 return 0;
             }

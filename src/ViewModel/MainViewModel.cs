@@ -1224,13 +1224,18 @@ namespace WelnoLin.ViewModel
 
             userEnteredURLs.Add(TrimProtocol(testString));
 
+            // Plain HTTP is tried only when the user typed it, so a failed HTTPS sign-in never falls back to it.
+            var plainHttpAsked = testString.StartsWith("http://");
             testString = TrimProtocol(testString);
 
             userEnteredURLs.Add("https://www." + testString);
             userEnteredURLs.Add("https://" + testString);
             userEnteredURLs.Add("www." + testString);
-            userEnteredURLs.Add("http://" + testString);
-            userEnteredURLs.Add("http://www." + testString);
+            if (plainHttpAsked)
+            {
+                userEnteredURLs.Add("http://" + testString);
+                userEnteredURLs.Add("http://www." + testString);
+            }
 
             return userEnteredURLs;
         }
@@ -1368,12 +1373,12 @@ namespace WelnoLin.ViewModel
                 getSearchResults = getSearchResults.AddQuery("FormatID", SelectedFormat.id);
             }
 
-            getSearchResults = getSearchResults.AddQuery("Date", DateTime.Now.ToString("dd/MM/yyyy"));
+            getSearchResults = getSearchResults.AddQuery("Date", SelectedDate.ToString("dd/MM/yyyy"));
 
             CTS = new CancellationTokenSource();
             var result = await ICONAPI.GetAndHandleErrors<Items>(getSearchResults, CTS.Token);
             if (result != null)
-                result.ItemsList = new ObservableCollection<Item>(result.ItemsList.Where(x => !string.IsNullOrWhiteSpace(x.displayname)));
+                result.ItemsList = new ObservableCollection<Item>((result.ItemsList ?? Enumerable.Empty<Item>()).Where(x => !string.IsNullOrWhiteSpace(x.displayname)));
 
             if (result != null && result.ItemsList != null && result.ItemsList.Any())
             {
@@ -1426,7 +1431,7 @@ namespace WelnoLin.ViewModel
             {
                 Shortlist.ItemsList.Remove(item);
                 var result =
-                    Results.ItemsList.Where(x => x.isinshortlist && x.fullfilename == item.fullfilename).FirstOrDefault();
+                    Results?.ItemsList.Where(x => x.isinshortlist && x.fullfilename == item.fullfilename).FirstOrDefault();
                 if (result != null)
                 {
                     result.isinshortlist = false;
@@ -1623,7 +1628,7 @@ namespace WelnoLin.ViewModel
                             Shortlist.ItemsList.RemoveAt(index);
                             Shortlist.ItemsList.Insert(index, item);
 
-                            if (Results.ItemsList.Contains(item))
+                            if (Results != null && Results.ItemsList.Contains(item))
                             {
                                 var i = Results.ItemsList.IndexOf(item);
                                 var temp = Results.ItemsList[i];
@@ -1928,7 +1933,7 @@ namespace WelnoLin.ViewModel
 
             WelnoLin.Properties.Settings.Default.ImageSource = cadBlockImageVisibility ? "CADBlock" : "Item";
             WelnoLin.Properties.Settings.Default.Save();
-            if (cadBlockImageVisibility)
+            if (cadBlockImageVisibility && results != null)
             {
                 LoadCadImages(results);
             }

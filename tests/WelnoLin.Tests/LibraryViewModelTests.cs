@@ -1,5 +1,7 @@
+using System;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Threading.Tasks;
 using WelnoLin.Model;
 using WelnoLin.ViewModel;
@@ -47,6 +49,52 @@ namespace WelnoLin.Tests
             Assert.Equal(new[] { "CHAIR-01.dwg Current", "CHAIR-02.dwg NeedsUpdate", "CHAIR-03.dwg NewFile" },
                 main.Results.ItemsList.Select(i => i.filename + " " + i.status));
             Assert.Equal("Results: ", main.ResultsHeader);
+            Assert.Equal(0.1, main.Results.ItemsList[0].filesizedouble);
+        }
+
+        [Fact]
+        public async Task ASearchSendsThePickedDate()
+        {
+            MainViewModel main = await SearchClinicalChairs();
+            main.SelectedDate = new DateTime(2026, 1, 5);
+            // A listener of the test's own takes the search, to read the query sent.
+            string address = Site.FreeAddress();
+            HttpListener listener = new HttpListener();
+            listener.Prefixes.Add(address);
+            listener.Start();
+            Queries.SetUris(address);
+
+            main.SearchCommand.Execute(null);
+            HttpListenerContext search = await listener.GetContextAsync();
+            search.Response.Close();
+            listener.Stop();
+
+            Assert.Equal("05/01/2026", search.Request.QueryString["Date"]);
+        }
+
+        [Fact]
+        public async Task AfterASearchThatGaveNoResultsTheImagesShortlistAndCopyKeepWorking()
+        {
+            MainViewModel main = await SearchClinicalChairs();
+            main.SelectAllResultsCommand.Execute(null);
+            // As a cancelled search leaves it.
+            main.Results = null;
+            object crash = null;
+            UnhandledExceptionEventHandler record = (sender, e) => crash = e.ExceptionObject;
+            AppDomain.CurrentDomain.UnhandledException += record;
+
+            main.CADBlockImageVisibility = false;
+            main.ToggleResultsImageCommand.Execute(null);
+            main.RemoveItem.Execute(main.Shortlist.ItemsList[0]);
+            main.CopyCommand.Execute(null);
+            await Site.WaitUntil(() => main.CancelCloseButtonText == "Close");
+            // The images load on a thread of their own, where an exception ends the program.
+            AppDomain.CurrentDomain.UnhandledException -= record;
+
+            Assert.Null(crash);
+            Assert.True(main.CADBlockImageVisibility);
+            Assert.Equal(2, main.Shortlist.ItemsList.Count);
+            Assert.Empty(main.ErrorList);
         }
 
         [Fact]

@@ -19,13 +19,19 @@ namespace WelnoLin.Tests
 
         public static string Start()
         {
+            string address = FreeAddress();
+            new ICONServer.Server(DataFolder).Start(address);
+            return address;
+        }
+
+        /// <summary>An address on a loopback port that nothing listens on.</summary>
+        public static string FreeAddress()
+        {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            string address = "http://127.0.0.1:" + port + "/";
-            new ICONServer.Server(DataFolder).Start(address);
-            return address;
+            return "http://127.0.0.1:" + port + "/";
         }
 
         public static void SignIn()
