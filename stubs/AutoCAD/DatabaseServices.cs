@@ -206,7 +206,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
             item.ObjectId = new ObjectId(handle);
             item.OwnerId = owner;
             Objects.Add(handle, item);
-            TransactionManager.Top?.Added(item);
             return item.ObjectId;
         }
 
@@ -300,7 +299,12 @@ namespace Autodesk.AutoCAD.DatabaseServices
             }
         }
 
-        internal void Added(DBObject item) => undo.Add(() => manager.Database.Objects.Remove(item.ObjectId.Handle));
+        /// <summary>Hands a new object to the transaction, so disposing it uncommitted takes the object out again.</summary>
+        public void AddNewlyCreatedDBObject(DBObject item, bool add)
+        {
+            if (add)
+                undo.Add(() => manager.Database.Objects.Remove(item.ObjectId.Handle));
+        }
 
         public void Commit()
         {

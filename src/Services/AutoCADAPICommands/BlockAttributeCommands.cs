@@ -56,6 +56,7 @@ namespace WelnoLin.Services.AutoCADAPICommands {
 								ar.Invisible = true;
 
 								bref.AttributeCollection.AppendAttribute(ar);
+								trans.AddNewlyCreatedDBObject(ar, true);
 								updated = true;
 							}
 							if (updated == false) {
