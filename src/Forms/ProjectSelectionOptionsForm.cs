@@ -88,6 +88,7 @@ namespace WelnoLin.Forms
                 if (projectList_ListBox.SelectedIndex == -1)
                 {
                     MessageBox.Show("Please select a row first.");
+                    return;
                 }
                 else
                 {
@@ -110,8 +111,7 @@ namespace WelnoLin.Forms
                     
                 }
 
-                // Reached with or without a selection. Without one, DialogResult stays unset, so
-                // the caller gets no OK.
+                // Reached only with a selection; without one the dialog stays open for the user to pick a row.
                 Close();
             }
         }

@@ -191,14 +191,15 @@ namespace WelnoLin.ViewModel
         }
 
         /// <summary>
-        /// Only identical non-blank strings are rejected, and a blank value on either side passes.
-        /// The match is ordinal and case-sensitive, so "C:\Lib" against "c:\lib\" passes.
+        /// Two non-blank paths to the same folder are rejected, and a blank value on either side passes.
+        /// The match ignores letter case and a trailing separator, so "C:\Lib" against "c:\lib\" is rejected.
         /// </summary>
         private bool FoldersValid(string folder1, string folder2)
         {
             // if there is one path and it's the same as the other, only one might be populated
             // which is still fine
-            if (!string.IsNullOrWhiteSpace(folder1) && !string.IsNullOrWhiteSpace(folder2) && folder1 == folder2)
+            if (!string.IsNullOrWhiteSpace(folder1) && !string.IsNullOrWhiteSpace(folder2)
+                && string.Equals(folder1.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), folder2.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar), StringComparison.OrdinalIgnoreCase))
             {
                 ShowMessageBox("Local Library and Search Result folders must have different locations.");
                 return false;
@@ -238,6 +239,7 @@ namespace WelnoLin.ViewModel
             {
                 SearchResultsText = dialog.SelectedPath;
             }
+            dialog.Dispose();
         }
 
         private void ImageSource(string source)
