@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
+using WelnoLin.Constants;
 using WelnoLin.Model;
 using WelnoLin.Services;
 
@@ -87,7 +88,7 @@ namespace WelnoLin.Forms
                 // make sure a row is actually selected for us.
                 if (projectList_ListBox.SelectedIndex == -1)
                 {
-                    MessageBox.Show("Please select a row first.");
+                    MessageBox.Show(NotificationConstants.SelectRowPrompt);
                     return;
                 }
                 else

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
+using WelnoLin.Constants;
 using WelnoLin.Model;
 using WelnoLin.Services;
 
@@ -63,7 +64,7 @@ namespace WelnoLin.Forms
                 // make sure a row is actually selected for us.
                 if(departmentList_ListBox.SelectedIndex == -1)
                 {
-                    MessageBox.Show("Please select a row first.");
+                    MessageBox.Show(NotificationConstants.SelectRowPrompt);
                     // Returns without closing, so the user can pick a row and try again.
                     return;
                 }

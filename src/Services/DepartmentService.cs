@@ -1,4 +1,5 @@
 using WelnoLin.Collections;
+using WelnoLin.Constants;
 using WelnoLin.Model;
 using WelnoLin.Web;
 using System;
@@ -26,11 +27,11 @@ namespace WelnoLin.Services {
 					response = await ICONAPI.GetAndHandleErrors<DepartmentCollection>(getDepartmentsUri, CTS.Token);
 				}
 				catch (Exception conError) {
-					MessageBox.Show("There was a problem loading the list of departments. If this issue persists, please contact the IxreZa Helpdesk.");
+					MessageBox.Show(NotificationConstants.LoadUserDepartmentsError);
 				}
 			}
 			else {
-				MessageBox.Show("Please sign-in via the CAD Block Library.");
+				MessageBox.Show(NotificationConstants.SignInPrompt);
 			}
 			// Also null if the service answered without a departments key.
 			return response.departments;

@@ -26,12 +26,12 @@ namespace WelnoLin.Services {
 					responseModel = await ICONAPI.GetAndHandleErrors<ProjectScheduleExportConfigurationSettings>(getProjectScheduleExportSettingsUri, CTS.Token);
 				}
 				catch (Exception conError) {
-					MessageBox.Show("There was a problem loading your export configuration settings. If this issue persists, please contact the IxreZa Helpdesk.");
+					MessageBox.Show(NotificationConstants.LoadConfigurationSettingsError);
 					return null;
 				}
 			}
 			else {
-				MessageBox.Show("Please sign-in via the CAD Block Library.");
+				MessageBox.Show(NotificationConstants.SignInPrompt);
 			}
 			return responseModel;
 		}
@@ -55,12 +55,12 @@ namespace WelnoLin.Services {
 					success = true;
 				}
 				catch (Exception conError) {
-					MessageBox.Show("There was a problem loading the user settings. If this issue persists, please contact the IxreZa Helpdesk.");
+					MessageBox.Show(NotificationConstants.LoadUserSettingsError);
 					success = false;
 				}
 			}
 			else {
-				MessageBox.Show("Please sign-in via the CAD Block Library.");
+				MessageBox.Show(NotificationConstants.SignInPrompt);
 				return false;
 			}
 			return success;

@@ -1,4 +1,5 @@
 using WelnoLin.Collections;
+using WelnoLin.Constants;
 using WelnoLin.Model;
 using WelnoLin.Web;
 using Newtonsoft.Json;
@@ -24,11 +25,11 @@ namespace WelnoLin.Services {
 					response = await ICONAPI.GetAndHandleErrors<ProjectCollection>(getSurveyionProjectsForUserUri, CTS.Token);
 				}
 				catch (Exception) {
-					MessageBox.Show("There was a problem loading the project list. If this issue persists, please contact the IxreZa Helpdesk.");
+					MessageBox.Show(NotificationConstants.LoadUserProjectsError);
 				}
 			}
 			else {
-				MessageBox.Show("Please sign-in via the CAD Block Library.");
+				MessageBox.Show(NotificationConstants.SignInPrompt);
 			}
 			return response.projects;
 		}

@@ -1,3 +1,4 @@
+using WelnoLin.Constants;
 using WelnoLin.Model;
 using WelnoLin.Web;
 using System;
@@ -30,11 +31,11 @@ namespace WelnoLin.Services {
 					}
 				}
 				catch (Exception conError) {
-					MessageBox.Show("There was a problem loading the user settings. If this issue persists, please contact the IxreZa Helpdesk.");
+					MessageBox.Show(NotificationConstants.LoadUserSettingsError);
 				}
 			}
 			else {
-				MessageBox.Show("Please sign-in via the CAD Block Library.");
+				MessageBox.Show(NotificationConstants.SignInPrompt);
 			}
 			return userHasRole;
 		}

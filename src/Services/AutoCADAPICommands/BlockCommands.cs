@@ -3,6 +3,7 @@ using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
+using WelnoLin.Constants;
 using WelnoLin.Model;
 using System;
 using System.Collections.Generic;
@@ -66,10 +67,10 @@ namespace WelnoLin.Services.AutoCADAPICommands {
 					BlockTableRecord btr = (BlockTableRecord)tr.GetObject(block.BlockTableRecord, OpenMode.ForRead, false);
 					// Blocks without the location attribute report this text. If several carry the
 					// tag, the last one wins.
-					string blockLocation = "location not yet set";
+					string blockLocation = NotificationConstants.UnsetBlockLocationValue;
 					foreach (ObjectId attId in block.AttributeCollection) {
 						AttributeReference attRef = (AttributeReference)tr.GetObject(attId, OpenMode.ForRead, false);
-						if (attRef.Tag == "IXREZABLOCKLOCATION") {
+						if (attRef.Tag == BlockAttributeTagConstants.BlockLocation) {
 							blockLocation = attRef.TextString;
 						}
 					}

@@ -2,6 +2,7 @@ using Autodesk.AutoCAD.ApplicationServices;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Runtime;
+using WelnoLin.Constants;
 using System;
 using System.Linq;
 using Application = Autodesk.AutoCAD.ApplicationServices.Core.Application;
@@ -15,7 +16,7 @@ namespace WelnoLin.Services.AutoCADAPICommands {
         */
 
 		[CommandMethod("ResetBlockLocation")]
-		public static void UpdateBlockAttributesByPolyline(string attributeTag = "IXREZABLOCKLOCATION", string attributeValue = "location not yet set", bool removeInMemoryBlock = false) {
+		public static void UpdateBlockAttributesByPolyline(string attributeTag = BlockAttributeTagConstants.BlockLocation, string attributeValue = NotificationConstants.UnsetBlockLocationValue, bool removeInMemoryBlock = false) {
 			Document doc = Application.DocumentManager.MdiActiveDocument;
 			Database db = doc.Database;
 			Editor ed = doc.Editor;
