@@ -48,7 +48,7 @@ namespace WelnoLin.Forms
             this.projectList_ListBox.Name = "projectList_ListBox";
             this.projectList_ListBox.Size = new System.Drawing.Size(671, 238);
             this.projectList_ListBox.TabIndex = 5;
-            this.projectList_ListBox.SelectedIndexChanged += new System.EventHandler(this.listBox1_SelectedIndexChanged);
+            this.projectList_ListBox.SelectedIndexChanged += new System.EventHandler(this.projectList_ListBox_SelectedIndexChanged);
             // 
             // searchPromptLabel
             // 

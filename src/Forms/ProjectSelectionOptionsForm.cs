@@ -76,7 +76,7 @@ namespace WelnoLin.Forms
             projectList_ListBox.EndUpdate();
         }
 
-        private void listBox1_SelectedIndexChanged(object sender, EventArgs e)
+        private void projectList_ListBox_SelectedIndexChanged(object sender, EventArgs e)
         {
             exportQuantitiesButton.Enabled = true;
         }

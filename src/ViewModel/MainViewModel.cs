@@ -789,7 +789,7 @@ namespace WelnoLin.ViewModel
                 {
                     selectedDisciplineType = value;
                     NotifyPropertyChanged("SelectedDisciplineType");
-                    SetDiscplines();
+                    SetDisciplines();
                 }
             }
         }
@@ -1104,9 +1104,9 @@ namespace WelnoLin.ViewModel
         {
             IsLoggingIn = true;
 
-            var scheduledSite = string.IsNullOrWhiteSpace(Site) ? "http://demo.sitehost.example/" : Site;
+            var siteToSignIn = string.IsNullOrWhiteSpace(Site) ? "http://demo.sitehost.example/" : Site;
 
-            bool signedIn = await DoSignIn(Email, Password, scheduledSite);
+            bool signedIn = await DoSignIn(Email, Password, siteToSignIn);
 
             if (signedIn)
             {
@@ -1147,9 +1147,9 @@ namespace WelnoLin.ViewModel
 
             SignInStatusText = "Signing in...";
 
-            var actualSite = getDomainsList(siteToUse);
+            var candidateSites = getDomainsList(siteToUse);
 
-            foreach (var site in actualSite.Where(u => Uri.IsWellFormedUriString(u, UriKind.RelativeOrAbsolute)))
+            foreach (var site in candidateSites.Where(u => Uri.IsWellFormedUriString(u, UriKind.RelativeOrAbsolute)))
             {
                 try
                 {
@@ -1873,7 +1873,7 @@ namespace WelnoLin.ViewModel
             }
         }
 
-        private void SetDiscplines()
+        private void SetDisciplines()
         {
             if (SelectedDisciplineType != null && SelectedDisciplineType.disciplines != null)
             {

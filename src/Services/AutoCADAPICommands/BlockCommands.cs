@@ -60,9 +60,9 @@ namespace WelnoLin.Services.AutoCADAPICommands {
 					}
 
 					// Possible excessive accuracy is coming from corrupt / manually typed location.
-					string intPointX = Math.Round(block.Position.X, 2).ToString("N2");
-					string intPointY = Math.Round(block.Position.Y, 2).ToString("N2");
-					string intPointZ = Math.Round(block.Position.Z, 2).ToString("N2");
+					string insertPointX = Math.Round(block.Position.X, 2).ToString("N2");
+					string insertPointY = Math.Round(block.Position.Y, 2).ToString("N2");
+					string insertPointZ = Math.Round(block.Position.Z, 2).ToString("N2");
 
 					BlockTableRecord btr = (BlockTableRecord)tr.GetObject(block.BlockTableRecord, OpenMode.ForRead, false);
 					// Blocks without the location attribute report this text. If several carry the
@@ -77,9 +77,9 @@ namespace WelnoLin.Services.AutoCADAPICommands {
 
 					blocks.Add(new AutoCADBlock() {
 						blockName = btr.Name,
-						insertionPointX = intPointX,
-						insertionPointY = intPointY,
-						insertionPointZ = intPointZ,
+						insertionPointX = insertPointX,
+						insertionPointY = insertPointY,
+						insertionPointZ = insertPointZ,
 						layerName = block.Layer,
 						departmentName = blockLocation
 					});
