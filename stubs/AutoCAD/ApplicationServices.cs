@@ -40,14 +40,12 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
     {
         public static DocumentCollection DocumentManager { get; } = new DocumentCollection();
 
-        /// <summary>DWGPREFIX is the active drawing's folder with a trailing separator; DWGNAME its file name.</summary>
+        /// <summary>DWGNAME is the active drawing's file name.</summary>
         public static object GetSystemVariable(string name)
         {
             string file = DocumentManager.MdiActiveDocument.Database.OriginalFileName;
             switch (name.ToUpperInvariant())
             {
-                case "DWGPREFIX":
-                    return Path.GetDirectoryName(file) + Path.DirectorySeparatorChar;
                 case "DWGNAME":
                     return Path.GetFileName(file);
                 default:

@@ -19,8 +19,6 @@ namespace WelnoLin.Services.AutoCADAPICommands {
 			var db = doc.Database;
 			var ed = doc.Editor;
 
-			var test = (string)Application.GetSystemVariable("DWGPREFIX");
-
 			// Get Drawing Name
 			string fileName = (string)Application.GetSystemVariable("dwgname");
 
@@ -46,18 +44,13 @@ namespace WelnoLin.Services.AutoCADAPICommands {
 		}
 
 		/// <summary>
-		/// Writes content as given. The serialized copy above it is not the one written.
+		/// Writes content as given.
 		/// </summary>
 		public static void ExportJsonFile(string content, string fileName) {
 			// get properties from drawing
 			var doc = Application.DocumentManager.MdiActiveDocument;
 			var db = doc.Database;
 			var ed = doc.Editor;
-
-			var test = (string)Application.GetSystemVariable("DWGPREFIX");
-
-			// serialize collection
-			var json = JsonConvert.SerializeObject(content, Newtonsoft.Json.Formatting.Indented);
 
 			// Get directory of current drawing and store as string
 			string drawingPath = Path.GetDirectoryName(db.OriginalFileName);
